@@ -30,7 +30,7 @@ namespace UnityEngine
     /// <summary>Only rotations about z: z = sin(angle / 2), w = cos(angle / 2).</summary>
     public struct Quaternion
     {
-        public float x, y, z, w;
+        public float z, w;
 
         internal static Quaternion AboutZ(float degrees) =>
             new Quaternion { z = (float)Math.Sin(degrees * Math.PI / 360), w = (float)Math.Cos(degrees * Math.PI / 360) };
@@ -59,24 +59,21 @@ namespace UnityEngine
         public static float deltaTime => 0.02f;
     }
 
+    /// <summary>A named colour, as the screen listing shows it.</summary>
     public struct Color
     {
-        public float r, g, b, a;
         readonly string label;
 
-        Color(string label, float r, float g, float b)
-        {
-            this.label = label; this.r = r; this.g = g; this.b = b; a = 1;
-        }
+        Color(string label) => this.label = label;
 
-        internal static Color white => new Color("white", 1, 1, 1);
-        public static Color gray => new Color("gray", 0.5f, 0.5f, 0.5f);
-        public static Color green => new Color("green", 0, 1, 0);
-        public static Color blue => new Color("blue", 0, 0, 1);
-        public static Color yellow => new Color("yellow", 1, 0.92f, 0.016f);
-        public static Color red => new Color("red", 1, 0, 0);
-        public static Color cyan => new Color("cyan", 0, 1, 1);
-        public static Color black => new Color("black", 0, 0, 0);
+        internal static Color white => new Color("white");
+        public static Color gray => new Color("gray");
+        public static Color green => new Color("green");
+        public static Color blue => new Color("blue");
+        public static Color yellow => new Color("yellow");
+        public static Color red => new Color("red");
+        public static Color cyan => new Color("cyan");
+        public static Color black => new Color("black");
 
         public override string ToString() => label;
     }
