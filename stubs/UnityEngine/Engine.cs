@@ -19,8 +19,6 @@ namespace UnityEngine
         static readonly List<GameObject> doomed = new List<GameObject>();
         static List<MonoBehaviour> waking;
         static int frame;
-        static bool tap;
-        static KeyCode? key;
         static Button click;
         internal static int? next;
 
@@ -35,7 +33,7 @@ namespace UnityEngine
             scenes.Clear(); names.Clear(); objects.Clear(); calls.Clear(); doomed.Clear();
             PlayerPrefs.ints.Clear();
             AndroidJavaObject.adShowing = false;
-            frame = 0; tap = false; key = null; click = null; next = null; scene = null; quit = false;
+            frame = 0; Input.tap = false; Input.key = null; click = null; next = null; scene = null; quit = false;
         }
 
         /// <summary>Registers a scene under the next index and the given name; build creates its objects.</summary>
@@ -53,9 +51,10 @@ namespace UnityEngine
             return template;
         }
 
-        public static void Tap() => tap = true;
+        /// <summary>A tap for the next frame only.</summary>
+        public static void Tap() => Input.tap = true;
 
-        public static void Key(KeyCode pressed) => key = pressed;
+        public static void Key(KeyCode pressed) => Input.key = pressed;
 
         /// <summary>Presses the active Button of that name in the next frame; false when none is on screen.</summary>
         public static bool Click(string name)
@@ -72,8 +71,6 @@ namespace UnityEngine
 
         public static void Frame()
         {
-            Input.tap = tap; Input.key = key;
-            tap = false; key = null;
             foreach (var b in Live().Where(b => !b.started))
             {
                 b.started = true;
