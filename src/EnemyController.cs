@@ -5,7 +5,7 @@ using UnityEngine;
 /// Invoke.
 /// </summary>
 public class EnemyController : MonoBehaviour {
-    bool isBool  = false;
+    bool isOffTable  = false;
     bool isMoveOver = false;
     Vector3 dir;
     //初始位置范围
@@ -30,14 +30,14 @@ public class EnemyController : MonoBehaviour {
         || gameObject.transform.position.x <= -3.55f
         || gameObject.transform.position.x >= 3.55f)
         {
-            if (!isBool)
+            if (!isOffTable)
             {
 
                 if (!isMoveOver)
                 {
                     // Set before anything else so this block runs once; the object is deactivated
                     // below but still gets its pending Invoke.
-                    isBool = true;
+                    isOffTable = true;
                     // Drops the pending launch steps or the repeating isOver check before handing
                     // the turn back.
                     CancelInvoke();

@@ -19,7 +19,7 @@ public class PlayerController : MonoBehaviour {
     float time;
     bool isCanTouch = true;
 
-    bool isBool = false;
+    bool isOffTable = false;
 
     // Use this for initialization
     void Start ()
@@ -51,14 +51,14 @@ public class PlayerController : MonoBehaviour {
            || gameObject.transform.position.x <= -3.55f
            || gameObject.transform.position.x >= 3.55f)
         {
-            if (!isBool)
+            if (!isOffTable)
             {
                 if (!isMoveOver)
                 {
-                    // Passes the turn to the enemy after 1 s; isBool makes sure this fires only
+                    // Passes the turn to the enemy after 1 s; isOffTable makes sure this fires only
                     // once.
                     Invoke("KillMyself", 1);
-                    isBool = true;
+                    isOffTable = true;
                     AudioController._instance.PlayDieAudio();
                 }
                 else
