@@ -27,7 +27,7 @@ public  class GameController : MonoBehaviour {
 
     GameObject[] allPlayer;
     GameObject[] allEnemy;
-    GameObject[] playerAndEnemyObjecct;
+    GameObject[] playerAndEnemyObject;
     int playerScore = 0;
     int enemyScore = 0;
     bool isOver = false;
@@ -91,23 +91,23 @@ public  class GameController : MonoBehaviour {
         allPlayer = GameObject.FindGameObjectsWithTag("Player");
         allEnemy = GameObject.FindGameObjectsWithTag("Enemy");
         // Players first, then enemies; ShowScore walks this same order with nowIndex.
-        playerAndEnemyObjecct = new GameObject[allEnemy.Length + allPlayer.Length];
-        for(int i = 0; i <playerAndEnemyObjecct.Length ; i++)
+        playerAndEnemyObject = new GameObject[allEnemy.Length + allPlayer.Length];
+        for(int i = 0; i <playerAndEnemyObject.Length ; i++)
         {
             if( i >= allPlayer.Length)
             {
-                playerAndEnemyObjecct[i] = allEnemy[i - allPlayer.Length];
+                playerAndEnemyObject[i] = allEnemy[i - allPlayer.Length];
                 enemyScore += posToScore(allEnemy[i - allPlayer.Length].transform.position.y);
             }
             else
             {
-                playerAndEnemyObjecct[i] = allPlayer[i];
+                playerAndEnemyObject[i] = allPlayer[i];
                 playerScore += posToScore(allPlayer[i].transform.position.y);
                 print(allPlayer[i].transform.position.y);
                 print(playerScore);
             }
         }
-        print(playerAndEnemyObjecct.Length);
+        print(playerAndEnemyObject.Length);
         print("玩家总分" + playerScore);
         print("敌方总分" + enemyScore);
 
@@ -134,7 +134,7 @@ public  class GameController : MonoBehaviour {
             }
         }
         int i1 = 1;
-        foreach (GameObject go in playerAndEnemyObjecct)
+        foreach (GameObject go in playerAndEnemyObject)
         {
             // The n-th object is shown after n seconds, so the result panel appears after the last
             // one.
@@ -151,41 +151,41 @@ public  class GameController : MonoBehaviour {
 
     void ShowScore()
     {
-        if( playerAndEnemyObjecct.Length != 0)
+        if( playerAndEnemyObject.Length != 0)
         {
             // Each object needs a child named "score" with a SpriteRenderer; score[] needs at
             // least six sprites.
-            GameObject nowScoreObject = playerAndEnemyObjecct[nowIndex].transform.FindChild("score").gameObject;
+            GameObject nowScoreObject = playerAndEnemyObject[nowIndex].transform.FindChild("score").gameObject;
             nowScoreObject.SetActive(true);
 
-            if (posToScore(playerAndEnemyObjecct[nowIndex].transform.position.y) == 0)
+            if (posToScore(playerAndEnemyObject[nowIndex].transform.position.y) == 0)
             {
                 nowScoreObject.GetComponent<SpriteRenderer>().sprite = score[0];
                 nowScoreObject.GetComponent<SpriteRenderer>().color = Color.gray;
             }
 
 
-            else if (posToScore(playerAndEnemyObjecct[nowIndex].transform.position.y) == 50)
+            else if (posToScore(playerAndEnemyObject[nowIndex].transform.position.y) == 50)
             {
                 nowScoreObject.GetComponent<SpriteRenderer>().sprite = score[1];
                 nowScoreObject.GetComponent<SpriteRenderer>().color = Color.blue;
             }
-            else if (posToScore(playerAndEnemyObjecct[nowIndex].transform.position.y) == 100)
+            else if (posToScore(playerAndEnemyObject[nowIndex].transform.position.y) == 100)
             {
                 nowScoreObject.GetComponent<SpriteRenderer>().sprite = score[2];
                 nowScoreObject.GetComponent<SpriteRenderer>().color = Color.yellow;
             }
-            else if (posToScore(playerAndEnemyObjecct[nowIndex].transform.position.y) == 150)
+            else if (posToScore(playerAndEnemyObject[nowIndex].transform.position.y) == 150)
             {
                 nowScoreObject.GetComponent<SpriteRenderer>().sprite = score[3];
                 nowScoreObject.GetComponent<SpriteRenderer>().color = Color.red;
             }
-            else if (posToScore(playerAndEnemyObjecct[nowIndex].transform.position.y) == 200)
+            else if (posToScore(playerAndEnemyObject[nowIndex].transform.position.y) == 200)
             {
                 nowScoreObject.GetComponent<SpriteRenderer>().sprite = score[4];
                 nowScoreObject.GetComponent<SpriteRenderer>().color = Color.cyan;
             }
-            else if (posToScore(playerAndEnemyObjecct[nowIndex].transform.position.y) == 300)
+            else if (posToScore(playerAndEnemyObject[nowIndex].transform.position.y) == 300)
             {
                 nowScoreObject.GetComponent<SpriteRenderer>().sprite = score[5];
                 nowScoreObject.GetComponent<SpriteRenderer>().color = Color.black;
@@ -199,7 +199,7 @@ public  class GameController : MonoBehaviour {
         }
 
         // Also runs when the array is empty, so the result panel always shows once.
-        if (nowIndex >= playerAndEnemyObjecct.Length)
+        if (nowIndex >= playerAndEnemyObject.Length)
         {
             UI.SetActive(true);
             // A tie counts as a loss.
