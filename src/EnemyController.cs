@@ -18,8 +18,8 @@ public class EnemyController : MonoBehaviour {
 	void Start () {
 
         // Float overload, so the tilt spans -randDir to randDir+1 degrees, e.g. 60 gives -60..61.
-        float randX=Random.Range(-randDir, randDir + 1);
-        dir = new Vector3(0, 0, randX);
+        float randTilt=Random.Range(-randDir, randDir + 1);
+        dir = new Vector3(0, 0, randTilt);
         Invoke("GoPos", 1f);
     }
 	
